@@ -1,0 +1,195 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+public class Stage9Host2 : MonoBehaviour, StoryPopAddIn
+{
+	public string param1 {
+		get;
+		set;
+	}
+
+	public string param2 {
+		get;
+		set;
+	}
+
+	public	string param3 {
+		get;
+		set;
+	}
+
+	public GameObject[] hostChars;
+	public GameObject frontFade;
+	public GameObject[] messageObjs;
+
+	public Image BGImage;
+	public Image hostImg;
+	public Image girlImg;
+	public Image FGImage;
+
+	void Start()
+	{
+		Debug.Log (messageObjs [0].transform.GetChild (0).name);
+		messageObjs [0].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1100).text;
+		messageObjs [1].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1101).text;
+		messageObjs [2].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1102).text;
+		messageObjs [3].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1103).text;
+		messageObjs [4].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1104).text;
+		messageObjs [5].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1105).text;
+		messageObjs [6].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1106).text;
+		messageObjs [7].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1107).text;
+		messageObjs [8].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1108).text;
+		messageObjs [9].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1109).text;
+		messageObjs [10].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1110).text;
+		messageObjs [11].transform.GetChild (0).GetComponent<Text> ().text = TextData.MasterByID (1111).text;
+
+		BGImage.sprite = Main.instance.assetBundleBG.LoadAsset<Sprite> (TextManageData.MasterByID(UserData.instance.data.textManageProgress).gameBg);
+		hostImg.sprite = Main.instance.fullcharAssetList [31].LoadAsset<Sprite> ("full_char_"+  31+ "_0");
+		girlImg.sprite = Main.instance.fullcharAssetList [22].LoadAsset<Sprite> ("full_char_"+ 22+ "_3");
+
+		Show();
+	}
+
+	public void Show()
+	{
+
+		BGMManager.instance.Mute();
+
+		StartCoroutine (CharAnim ());
+		StartCoroutine (MsgAnim ());
+		StartCoroutine (FlashRoom ());
+
+		StartCoroutine (FGFlash ());
+	}
+
+	IEnumerator FGFlash()
+	{
+		while (true) {
+			FGImage.gameObject.SetActive (true);
+
+			yield return new WaitForSeconds (0.02f);
+			FGImage.gameObject.SetActive (false);
+
+			yield return new WaitForSeconds (0.4f);
+		}
+	}
+
+	IEnumerator FlashRoom()
+	{
+		while (true) {
+			float r = 105;
+			float g = 0;
+			float b = 255;
+			BGImage.color = FlashColor (r, g, b, 0);
+			hostImg.color = FlashColor (r, g, b, 150);
+			girlImg.color = FlashColor (r, g, b, 150);
+
+			yield return new WaitForSeconds (0.05f);
+			r = 60;
+			g = 60;
+			b = 255;
+			BGImage.color = FlashColor (r, g, b, 0);
+			hostImg.color = FlashColor (r, g, b, 150);
+			girlImg.color = FlashColor (r, g, b, 150);
+
+			yield return new WaitForSeconds (0.05f);
+			r = 0;
+			g = 143;
+			b = 255;
+			BGImage.color = FlashColor (r, g, b, 0);
+			hostImg.color = FlashColor (r, g, b, 150);
+			girlImg.color = FlashColor (r, g, b, 150);
+
+			yield return new WaitForSeconds (0.05f);
+			r = 60;
+			g = 60;
+			b = 255;
+			BGImage.color = FlashColor (r, g, b, 0);
+			hostImg.color = FlashColor (r, g, b, 150);
+			girlImg.color = FlashColor (r, g, b, 150);
+
+			yield return new WaitForSeconds (0.05f);
+			r = 197;
+			g = 0;
+			b = 255;
+			BGImage.color = FlashColor (r, g, b, 0);
+			hostImg.color = FlashColor (r, g, b, 150);
+			girlImg.color = FlashColor (r, g, b, 150);
+
+			yield return new WaitForSeconds (0.05f);
+			r = 60;
+			g = 60;
+			b = 255;
+			BGImage.color = FlashColor (r, g, b, 0);
+			hostImg.color = FlashColor (r, g, b, 150);
+			girlImg.color = FlashColor (r, g, b, 150);
+
+			yield return new WaitForSeconds (0.05f);
+		}
+	}
+
+	Color FlashColor(float r, float g, float b, float offset)
+	{
+		return new Color ((r + offset)/ 255, (g + offset) / 255, (b + offset)/ 255);
+
+	}
+
+	IEnumerator CharAnim()
+	{
+		int count = 20;
+
+		for (int i = 0; i < count; i++) {
+			foreach (GameObject hostChar in hostChars) {
+				// up
+				Hashtable moveArgs = iTween.Hash ("y", hostChar.transform.localPosition.y + 40f, "time", 0.15f, "islocal", true, "easetype", iTween.EaseType.spring);
+				iTween.MoveTo (hostChar, moveArgs);
+			}
+
+			yield return new WaitForSeconds (0.15f);
+
+			foreach (GameObject hostChar in hostChars) {
+				// down
+				Hashtable moveArgs = iTween.Hash ("y", hostChar.transform.localPosition.y - 40f, "time", 0.15f, "islocal", true, "easetype", iTween.EaseType.spring);
+				iTween.MoveTo (hostChar, moveArgs);
+			}
+
+			yield return new WaitForSeconds (0.2f);
+		}
+
+		yield return null;
+	}
+
+	IEnumerator MsgAnim()
+	{
+		int count = 11;
+
+		for (int i = 0; i < count; i++) {
+			foreach (GameObject msg in messageObjs) {
+				Hashtable moveArgs = iTween.Hash ("y", msg.transform.localPosition.y - 140f, "time", 0.15f, "islocal", true, "easetype", iTween.EaseType.spring);
+				iTween.MoveTo (msg, moveArgs);
+			}
+			yield return new WaitForSeconds (0.55f);
+		}
+
+		//fade to black
+		FadeUIImage fade = frontFade.GetComponent<FadeUIImage> ();
+		fade.from = 0f;
+		fade.to = 1f;
+		fade.tweenDuration = 0.5f;
+		fade.Fade ();
+
+		yield return new WaitForSeconds (0.5f);
+		BGMManager.instance.playBGM (TextManageData.MasterByID(UserData.instance.data.textManageProgress).bgm);
+		Destroy (this.gameObject);
+
+		yield return null;
+	}
+
+	void Update()
+	{
+	}
+
+
+}
