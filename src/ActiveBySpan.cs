@@ -13,7 +13,19 @@ public class ActiveBySpan : MonoBehaviour
 	}
 
 	IEnumerator Update01sec(){
-		return null;
+		float start = Time.time;
+		while(true){
+			float t = Time.time - start;
+			bool active = false;
+			foreach(Vector2 span in list){
+				if(t >= span.x && t <= span.y) active = true;
+			}
+			if(active != last){
+				last = active;
+				target.SetActive(active);
+			}
+			yield return new WaitForSeconds(0.1f);
+		}
 	}
 	
 

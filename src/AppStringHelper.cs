@@ -28,7 +28,8 @@ public class AppStringHelper : ScriptableObject
         if (_init) return;
         _init = true;
 
-		load();
+		IEnumerator loading = load();
+		while (loading.MoveNext()) {}
     }
 
 	public static IEnumerator load()

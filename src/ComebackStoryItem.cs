@@ -109,7 +109,7 @@ public class ComebackStoryItem : MonoBehaviour {
 		Debug.Log("manageCount:" + manageCount + "  len" + textManage.Length);
 		if(manageCount < textManage.Length-1){
 			while(true){
-				if(GameObject.Find("story") == null){
+				if(GameObject.Find("Story") == null){
 					break;
 				}
 				else{

@@ -24,6 +24,7 @@ public class Stage10Select : MonoBehaviour, StoryPopAddIn {
 	public void JumpStage(int stage){
 		UserData.instance.data.stageComp[UserData.instance.data.stage - 1] = 1;
 		UserData.instance.data.currentExp = 0;
+		UserData.instance.data.scene = 1;
 		UserData.instance.data.textManageProgress = TextManageData.GetByStageAndScene (stage, 1) [0].id;
 		UserData.instance.data.storyComplete = false;
 		UserData.instance.data.stage = stage;

@@ -13,6 +13,7 @@ public class ZenrotroStartAd : MonoBehaviour {
 		instance = this;
 	}
 	void Start () {
+		loadAndShow();
 	}
 
 	public void loadAndShow() {

@@ -1,0 +1,8 @@
+public class GlobalNameSpace {
+	public enum SelectedMenu {
+		GetItem,
+		Dictionary,
+		Comeback,
+		Setting
+	}
+}
