@@ -14,6 +14,7 @@ public class ActiveBySpan : MonoBehaviour
 
 	IEnumerator Update01sec(){
 		float start = Time.time;
+		last = target.activeSelf;
 		while(true){
 			float t = Time.time - start;
 			bool active = false;

@@ -206,9 +206,9 @@ public class TutorialController : MonoBehaviour {
 		// Reached from WAIT_GACHA_TOUCH via OnClick; the window is removed after 1.5 seconds, the
 		// controller is removed, and END is saved so the tutorial does not restart.
 		if(userData.data.tutoProgress == TutoData.TutoStage.END_GACHA){
+				userData.data.tutoProgress = TutoData.TutoStage.END;
 				AdsController.instance.IconShow1();
 				AdsController.instance.IconShow2();
-				userData.data.tutoProgress = TutoData.TutoStage.END;
 				UnityEngine.Object.Destroy(tutoWinObj,1.5f);
 				Destroy(gameObject);
 				UserData.Save();

@@ -263,6 +263,7 @@ public class FlowTests : FlowBase
 		Assert.Equal(12, Data.stage);
 		Assert.Equal(1, Data.scene);
 		Assert.Equal(1, Data.stageComp[9]);
+		Assert.Equal(1, Data.gotStoryChar[9]);
 		Assert.Equal("Stage 12", TextOf("StageTitle"));
 		Assert.Equal("Stage 12 opening, line 1", LastBubble());
 	}
@@ -452,6 +453,7 @@ public class PlayFlowTests : FlowBase
 		Engine.Run(2f);
 		Assert.Equal(TutoData.TutoStage.END, Data.tutoProgress);
 		Assert.Null(Find("TutorialController"));
+		Assert.True(Printed("Nend icon shown: NendAdIcon1") && Printed("Nend icon shown: NendAdIcon2"));
 		Assert.Null(Find("TutoWindow"));
 		Assert.True(NoErrors());
 	}

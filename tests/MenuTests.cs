@@ -269,7 +269,9 @@ public class MenuTests : GameTest
 	public void Share_CaptureIsWrittenAndSharedWithTheServersText()
 	{
 		Home();
-		Play("click Screenshot SSStart", "click Screenshot SSStart");
+		Screenshot.instance.scrMode = 1;
+		UGUITools.LoadAndAddChild(Main.instance.uiroot, "ShareDialog");
+		Play("click ShareButton OnClick", "click Screenshot SSStart");
 		Engine.Run(1.5f);
 		string shot = Path.Combine(SaveDir, "screenshot.png");
 		Assert.Single(Engine.Output, "CaptureScreenshot " + shot);

@@ -191,7 +191,6 @@ public class PartsTests : GameTest
 	public void TimersShowHideAndDestroyOnTime()
 	{
 		GameObject shown = Obj("Shown"), spanned = Obj("Spanned");
-		spanned.SetActive(false);
 		ActiveByTimer timer = Add<ActiveByTimer>("Timer");
 		timer.target = shown;
 		timer.StartAt = 0.5f;
@@ -201,6 +200,8 @@ public class PartsTests : GameTest
 		span.list = new[] { new Vector2(5f, 6f), new Vector2(0.3f, 0.5f) };
 		DestroyByTime doomed = Add<DestroyByTime>("Doomed");
 		doomed.time = 0.8f;
+		Engine.Frame();
+		Assert.False(spanned.activeSelf);
 		Engine.Run(0.4f);
 		Assert.Equal((false, true), (shown.activeSelf, spanned.activeSelf));
 		Engine.Run(0.3f);
