@@ -548,6 +548,20 @@ public class Main : MonoBehaviour
 
     }
 
+    //現在のステージのキャラを図鑑に登録
+    public void SetGotStoryChar()
+    {
+        int cnt = 0;
+        foreach (StoryCharData data in StoryCharData.Masters)
+        {
+            if (data.stage == userData.data.stage && userData.data.gotStoryChar.Length > cnt)
+            {
+                userData.data.gotStoryChar[cnt] = 1;
+            }
+            cnt++;
+        }
+    }
+
     public void UpdateExpArea()
     {
         currentExpObj.GetComponent<UnityEngine.UI.Text>().text = userData.data.currentExp.ToString();
@@ -738,16 +752,7 @@ public class Main : MonoBehaviour
                 if (userData.data.endSceneFlg)
                 {
                     userData.data.stageComp[userData.data.stage - 1] = 1;
-
-                    int cnt = 0;
-                    foreach (StoryCharData data in StoryCharData.Masters)
-                    {
-                        if (data.stage == userData.data.stage && userData.data.gotStoryChar.Length > cnt)
-                        {
-                            userData.data.gotStoryChar[cnt] = 1;
-                        }
-                        cnt++;
-                    }
+                    SetGotStoryChar();
 
                     userData.data.endSceneFlg = false;
                     userData.data.scene = 1;

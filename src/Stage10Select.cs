@@ -23,12 +23,7 @@ public class Stage10Select : MonoBehaviour, StoryPopAddIn {
 
 	public void JumpStage(int stage){
 		UserData.instance.data.stageComp[UserData.instance.data.stage - 1] = 1;
-		int cnt = 0;
-		foreach (StoryCharData data in StoryCharData.Masters) {
-			if (data.stage == UserData.instance.data.stage && UserData.instance.data.gotStoryChar.Length > cnt)
-				UserData.instance.data.gotStoryChar[cnt] = 1;
-			cnt++;
-		}
+		Main.instance.SetGotStoryChar();
 		UserData.instance.data.currentExp = 0;
 		UserData.instance.data.scene = 1;
 		UserData.instance.data.textManageProgress = TextManageData.GetByStageAndScene (stage, 1) [0].id;
