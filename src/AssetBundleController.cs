@@ -43,7 +43,7 @@ public class AssetBundleController : MonoBehaviour
 			using (WWW www = WWW.LoadFromCacheOrDownload("https://res.gamestudio.example/gkgirl/assets/" + OSName + "/chibichar?" + TimeHelper.TickSec(), 1)){
 				yield return StartCoroutine(ResponceCheckForTimeOutWWW(www, 10.0f));
 				
-				if (www.error != null){
+				if (www.error != null || !www.isDone){
 					Debug.Log("error 3");
 					downloading = false;
 					isError = true;
@@ -65,7 +65,7 @@ public class AssetBundleController : MonoBehaviour
 		using (WWW www = WWW.LoadFromCacheOrDownload("https://res.gamestudio.example/gkgirl/assets/" + OSName + "/fullchar_" 
 			                                             + charId + "?" +  TimeHelper.TickSec(), 1)){
 			yield return StartCoroutine(ResponceCheckForTimeOutWWW(www, 10.0f));	
-			if (www.error != null){
+			if (www.error != null || !www.isDone){
 				Debug.Log("full_char_" + charId +" load error ");
 				Debug.Log(www.error);
 				downloading = false;
@@ -99,8 +99,8 @@ public class AssetBundleController : MonoBehaviour
 			using (WWW www = WWW.LoadFromCacheOrDownload("https://res.gamestudio.example/gkgirl/assets/" + OSName + "/bgimage?" + TimeHelper.TickSec(), 1)){
 				yield return StartCoroutine(ResponceCheckForTimeOutWWW(www, 10.0f));
 
-				if (www.error != null){
-					Debug.Log(www.error.ToString());
+				if (www.error != null || !www.isDone){
+					Debug.Log(www.error);
 					downloading = false;
 					isError = true;
 					ConnectionFailedProcess();
@@ -118,7 +118,7 @@ public class AssetBundleController : MonoBehaviour
 			using (WWW www = WWW.LoadFromCacheOrDownload("https://res.gamestudio.example/gkgirl/assets/" + OSName + "/sound?" + TimeHelper.TickSec(), 1)){
 				yield return StartCoroutine(ResponceCheckForTimeOutWWW(www, 20.0f));
 				
-				if (www.error != null){
+				if (www.error != null || !www.isDone){
 					Debug.Log("error 5");
 					downloading = false;
 					isError = true;

@@ -60,6 +60,7 @@ public class ComebackStoryItem : MonoBehaviour {
 		}
 		Debug.Log("****** Complete FullChar Image Load");
 
+		if(AssetBundleController.instance.isError) yield break;
 
 		GameObject obj = UGUITools.LoadAndAddChild(Main.instance.uiroot, "StoryPrefab");
 		obj.transform.localPosition  = Vector3.zero;

@@ -86,7 +86,7 @@ public class Enemy : MonoBehaviour {
 				if (rn >= 76 && rn <= 90) {
 					rare = 4;
 				}
-				if (rn >= 90 && rn < 100) {
+				if (rn >= 91 && rn < 100) {
 					rare = 5;
 				}
 		

@@ -33,6 +33,7 @@ public class LoadScene : MonoBehaviour {
 	private IEnumerator OnTimer()
 	{
 		yield return new WaitForSeconds(LoadTime);
+		while(!allowed) yield return null;
 		_LoadScene();
 	}
 

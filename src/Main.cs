@@ -219,7 +219,7 @@ public class Main : MonoBehaviour
                 userData.data.enemyNextTime = new List<long>();
                 userData.data.inChar = new List<int>() { 0, 0, 0 };
 
-                long rt = 60;
+                long rt = TimeHelper.TickSec() + 60;
 
                 for (var i = 0; i < 7; i++)
                 {

@@ -15,7 +15,7 @@ public class SPMsgController : MonoBehaviour {
 		if(!grayFlg){
 			grayFlg = true;
 			Color c = imgObj.GetComponent<Image>().color;
-			imgObj.GetComponent<Image>().color = new Color(c.r / 3f, c.g / 3f, c.b / 3f);
+			imgObj.GetComponent<Image>().color = new Color(c.r / 3f, c.g / 3f, c.b / 3f, c.a);
 		}
 	}
 

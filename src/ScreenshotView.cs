@@ -26,6 +26,7 @@ public class ScreenshotView : MonoBehaviour {
 		www = new WWW (string.Format ("file://{0}/{1}", Application.persistentDataPath, ssFileName));
 		yield return www;
 		www.LoadImageIntoTexture (tex);
+		ssImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
 		System.GC.Collect();
 		
 		socialSend (); // 画面起動後自動起動

@@ -126,10 +126,11 @@ public class StoryPopupController : MonoBehaviour {
 			StoryScriptData ssData = StoryScriptData.MasterByID(EventTextData.MasterByID(currentMsgId).scriptId);
 			
 			while(true){
-				charId = StageCharData.GetCharId(textManageData.stage,ssData.target).charId;
-				if(mode==1 && ssData.comebackSkip != string.Empty){
+				while(mode==1 && ssData != null && ssData.comebackSkip != string.Empty){
 					ssData = ssData.GetNext();
 				}
+				if(ssData == null) break;
+				charId = StageCharData.GetCharId(textManageData.stage,ssData.target).charId;
 		
 				if(ssData.command == "END") break;
 				// フルボディを決められた位置に移動させる

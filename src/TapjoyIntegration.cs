@@ -174,7 +174,7 @@ public class TapjoyIntegration
 	/// </summary>
 	private static void HandleOnOffersResponseFailure(string error)
 	{
-		ShowMessage("HandleOnOffersResponseFailure:" + error);
+		ShowMessage("HandleOnOffersResponseFailure:{0}", error);
 	}
 
 	private static void HandleOnOffersResponse()
@@ -311,6 +311,7 @@ public class TapjoyIntegration
 	private static void HandleOnPlacementRequestFailure(TJPlacement placement, string error)
 	{
 		ShowMessage("HandleOnPlacementRequestFailure({0}, {1})", placement.GetName(), error);
+		if(placementAppLaunch == placement) loadError = true;
 	}
 	
 	/// <summary>

@@ -291,7 +291,8 @@ public class MenuTests : GameTest
 		Engine.Run(1.5f);
 		Assert.Contains("text=\"Cached text\"", Shared());
 		PlayerPrefs.SetString("SocialSend.LastDate", DateTime.Now.AddMinutes(-61).ToString());
-		new GameObject("ScreenshotView").AddComponent<ScreenshotView>();
+		GameObject view = new GameObject("ScreenshotView");
+		view.AddComponent<ScreenshotView>().ssImage = view.AddComponent<Image>();
 		Engine.Run(0.2f);
 		Assert.Contains("text=\"" + ServerShareText + "\"", Shared());
 		Assert.Equal(ServerShareText, StringHelper.FromBase64(PlayerPrefs.GetString("SocialSend.Text")));
