@@ -76,14 +76,14 @@ public class AdsController : MonoBehaviour {
 	}
 
 	public void IconShow1(){
-		if(UserData.instance.data.tutoProgress == 999)
+		if(UserData.instance.data.tutoProgress == TutoData.TutoStage.END)
 			nendIcon1.Show();
 	}
 	public void IconHide1(){
 		nendIcon1.Hide();
 	}
 	public void IconShow2(){
-		if(UserData.instance.data.tutoProgress == 999)
+		if(UserData.instance.data.tutoProgress == TutoData.TutoStage.END)
 			nendIcon2.Show();
 	}
 	public void IconHide2(){

@@ -67,7 +67,7 @@ public class DebugWindow : MonoBehaviour {
 		userData.data.textManageProgress = TextManageData.GetByStageAndScene(stage,1)[0].id;
 		userData.data.storyComplete = false;
 		if(userData.data.stage > 1){
-			userData.data.tutoProgress = 999;
+			userData.data.tutoProgress = TutoData.TutoStage.END;
 		}
 		UserData.Save();
 		Application.LoadLevel("Main");

@@ -301,7 +301,7 @@ public class Enemy : MonoBehaviour {
 			return;
 		}		
 
-		if (UserData.instance.data.tutoProgress <= 40 && gameObject.name != "tutoenemy") {
+		if (UserData.instance.data.tutoProgress <= TutoData.TutoStage.WAIT_QUEST_TOUCH && gameObject.name != "tutoenemy") {
 			Debug.Log ("enemy return D");
 			return;
 		}
@@ -381,8 +381,8 @@ public class Enemy : MonoBehaviour {
 
 			Main.instance.mainPlayer.GetComponent<PlayerAction> ().Stand ();
 
-			if(UserData.instance.data.tutoProgress == 6){
-				UserData.instance.data.tutoProgress = 20;
+			if(UserData.instance.data.tutoProgress == TutoData.TutoStage.WAIT_TOUCH_MOB){
+				UserData.instance.data.tutoProgress = TutoData.TutoStage.FIRST_MOB_CRUSH;
 			}
 
 			Yopparai ();
@@ -407,8 +407,8 @@ public class Enemy : MonoBehaviour {
 			tapDisableFlg = true;
 
 			//実際に食べる方
-			if (UserData.instance.data.tutoProgress == 21) {
-				UserData.instance.data.tutoProgress = 30;
+			if (UserData.instance.data.tutoProgress == TutoData.TutoStage.TUTO_LV_INIT) {
+				UserData.instance.data.tutoProgress = TutoData.TutoStage.FIRST_MOB_CRUSH_END;
 			}
 
 			Debug.Log("PlayerMoving:" + Main.instance.playerMoving);
@@ -475,12 +475,12 @@ public class Enemy : MonoBehaviour {
 
 			if(UserData.instance.data.stage == 1 && UserData.instance.data.currentExp == 6 && UserData.instance.data.doubleExp == false){
 				//理科を２回タップするくだり
-				UserData.instance.data.tutoProgress = 50;
+				UserData.instance.data.tutoProgress = TutoData.TutoStage.ITEM_END;
 			}
 
 			if(UserData.instance.data.doubleExp || UserData.instance.data.clearCount >  0){
 				if(UserData.instance.data.stage == 1 && UserData.instance.data.currentExp == 6){
-					UserData.instance.data.tutoProgress = 999;
+					UserData.instance.data.tutoProgress = TutoData.TutoStage.END;
 				}
 			}
 

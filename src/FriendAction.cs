@@ -52,7 +52,7 @@ public class FriendAction : MonoBehaviour {
 	{
 		// Until tutorial progress passes 40 the threshold is left unchanged, so no wander is
 		// armed.
-		if (UserData.instance.data.tutoProgress <= 40)
+		if (UserData.instance.data.tutoProgress <= TutoData.TutoStage.WAIT_QUEST_TOUCH)
 			return;
 		randomWalkTime = 0.0f;
 		randomWalkStartTime = Random.Range (4.0f,6.0f);
@@ -165,7 +165,7 @@ public class FriendAction : MonoBehaviour {
 		// Taps are ignored unless tutorial progress is exactly 999, Main allows taps,
 		// movieRewardChar is 2, no tap is pending, the pose is idle and no object tagged window
 		// exists.
-		if(UserData.instance.data.tutoProgress != 999)
+		if(UserData.instance.data.tutoProgress != TutoData.TutoStage.END)
 			return;
 
 		if(Main.instance.TapEnableFlg == false)

@@ -35,7 +35,7 @@ public class InitGame : MonoBehaviour {
 		}
 		Debug.Log ("3 -- tutoProgerss:"+userData.data.tutoProgress);
 		UserData.Save();
-		if (userData != null && userData.data.tutoProgress == 999) {
+		if (userData != null && userData.data.tutoProgress == TutoData.TutoStage.END) {
 			yield return new WaitForSeconds(2f);
 		}
 		Application.LoadLevel("Main");

@@ -46,14 +46,14 @@ public class InterAdsController : MonoBehaviour
     private void Show(){
         if (kind == 0)
         {
-            if (UserData.instance.data.tutoProgress == 999)
+            if (UserData.instance.data.tutoProgress == TutoData.TutoStage.END)
             {
                 InterAdsObj.SetActive(true);
                 InterAdsObj2.SetActive(false);
             }
         }
         else {
-            if (UserData.instance.data.tutoProgress == 999)
+            if (UserData.instance.data.tutoProgress == TutoData.TutoStage.END)
             {
                 InterAdsObj.SetActive(false);
                 InterAdsObj2.SetActive(true);

@@ -13,11 +13,11 @@ public class ItemWinController : MonoBehaviour
     {
         itemNum.text = UserData.instance.data.itemNum.ToString();
 
-        if (UserData.instance.data.tutoProgress == 61)
+        if (UserData.instance.data.tutoProgress == TutoData.TutoStage.WAIT_READ)
         {
             GameObject.Find("TutoWindow").transform.SetAsLastSibling();
 
-            UserData.instance.data.tutoProgress = 70;
+            UserData.instance.data.tutoProgress = TutoData.TutoStage.OPEN_GACHA;
         }
     }
 
@@ -29,7 +29,7 @@ public class ItemWinController : MonoBehaviour
     public void OnClickItemUse()
     {
         SoundEffect.Play("se_Button");
-        if (UserData.instance.data.tutoProgress == 71)
+        if (UserData.instance.data.tutoProgress == TutoData.TutoStage.OPEN_GACHA_END)
         {
             UserData.instance.data.tutoProgress = 72;
 
@@ -66,7 +66,7 @@ public class ItemWinController : MonoBehaviour
 
     public void OnClickClose()
     {
-        if (UserData.instance.data.tutoProgress == 71 || UserData.instance.data.tutoProgress == 72) return;
+        if (UserData.instance.data.tutoProgress == TutoData.TutoStage.OPEN_GACHA_END || UserData.instance.data.tutoProgress == 72) return;
         SoundEffect.Play("se_Cancel");
         Destroy(gameObject);
     }

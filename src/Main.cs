@@ -53,7 +53,7 @@ public class Main : MonoBehaviour
 
         UserData.Load();
         
-        if( userData.data.tutoProgress <=40 && userData.data.clearCount == 0){
+        if( userData.data.tutoProgress <= TutoData.TutoStage.WAIT_QUEST_TOUCH && userData.data.clearCount == 0){
             UserData.ResetData();
         }
         
@@ -91,9 +91,9 @@ public class Main : MonoBehaviour
     {
 		AdsController.instance.bannerShow();
         
-        if (userData.data.tutoProgress == 51 || userData.data.tutoProgress == 61 || userData.data.tutoProgress == 71 || userData.data.tutoProgress == 72)
+        if (userData.data.tutoProgress == TutoData.TutoStage.WAIT_ITEM_TOUCH || userData.data.tutoProgress == TutoData.TutoStage.WAIT_READ || userData.data.tutoProgress == TutoData.TutoStage.OPEN_GACHA_END || userData.data.tutoProgress == 72)
         {
-            userData.data.tutoProgress = 50;
+            userData.data.tutoProgress = TutoData.TutoStage.ITEM_END;
         }
         UserData.instance.data.movieRewardChar = 0;
 
@@ -114,7 +114,7 @@ public class Main : MonoBehaviour
             Debug.Log("ChibiChar Download End:" + TimeHelper.TickSec());
         }
         else {
-            userData.data.tutoProgress = 999;
+            userData.data.tutoProgress = TutoData.TutoStage.END;
 
             Debug.Log("********** Start Asset Bundle Load ************");
             yield return StartCoroutine(AssetBundleController.instance.ChibiCharLoad());
@@ -205,7 +205,7 @@ public class Main : MonoBehaviour
             return;
         }
 
-        if (userData.data.tutoProgress <= 40 && userData.data.clearCount == 0)
+        if (userData.data.tutoProgress <= TutoData.TutoStage.WAIT_QUEST_TOUCH && userData.data.clearCount == 0)
         {
             return;
         }
@@ -712,7 +712,7 @@ public class Main : MonoBehaviour
 
                         if (userData.data.clearCount == 0)
                         {
-                            userData.data.tutoProgress = 5;
+                            userData.data.tutoProgress = TutoData.TutoStage.FIRST_MOB_CONTACT;
                         }
                     }
                 }
@@ -721,9 +721,9 @@ public class Main : MonoBehaviour
                     if (userData.data.currentExp == 1 || (userData.data.doubleExp && userData.data.currentExp == 2))
                     {
 
-                        if (userData.data.tutoProgress != 999)
+                        if (userData.data.tutoProgress != TutoData.TutoStage.END)
                         {
-                            userData.data.tutoProgress = 40;
+                            userData.data.tutoProgress = TutoData.TutoStage.WAIT_QUEST_TOUCH;
                         }
                         else
                         {
@@ -763,7 +763,7 @@ public class Main : MonoBehaviour
                     {
                         userData.data.stage++;
 
-                        userData.data.tutoProgress = 999;
+                        userData.data.tutoProgress = TutoData.TutoStage.END;
 
                         UserData.Save();
                     }
@@ -924,7 +924,7 @@ public class Main : MonoBehaviour
 
         if (userData.data.tutoProgress == 72)
         {
-            userData.data.tutoProgress = 80;
+            userData.data.tutoProgress = TutoData.TutoStage.CHAT_END;
             UserData.Save();
         }
 

@@ -27,7 +27,7 @@ public class PlayerAction : MonoBehaviour {
 
 	public void updateRandomWalkTime()
 	{
-		if (UserData.instance.data.tutoProgress <= 40)
+		if (UserData.instance.data.tutoProgress <= TutoData.TutoStage.WAIT_QUEST_TOUCH)
 			return;
 		//敵をタップした時に止められた散歩も数え直す
 		randomWalking = false;

@@ -165,7 +165,7 @@ public class PurchaseController : MonoBehaviour {
 				userData.data.doubleExp = true;
 			}
 
-			if ( userData.data.tutoProgress == 999) {
+			if ( userData.data.tutoProgress == TutoData.TutoStage.END) {
 				UserData.Save ();
 			}
 
