@@ -18,8 +18,8 @@ public class FadeCanvasGroup : MonoBehaviour {
 	public void Fade(){
 
 		Hashtable args = new Hashtable();
-		args.Add("from" , (float)from);
-		args.Add("to" , (float)to);
+		args.Add("from" , from);
+		args.Add("to" , to);
 		args.Add("time" , tweenDuration);
 		args.Add("onupdate", "OnColorUpdated");
 		

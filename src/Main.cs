@@ -258,9 +258,9 @@ public class Main : MonoBehaviour
 
             foreach (GameObject enemyObj in GameObject.FindGameObjectsWithTag("enemy"))
             {
-                int kairanId = enemyObj.GetComponent<Enemy>().aruaruId;
+                int aruaruId = enemyObj.GetComponent<Enemy>().aruaruId;
 
-                userData.data.inChar.Add(kairanId);
+                userData.data.inChar.Add(aruaruId);
             }
 
             Debug.Log("inCharCount:" + userData.data.inChar.Count);
@@ -447,8 +447,7 @@ public class Main : MonoBehaviour
             if (enemys.Count > 0)
             {
 
-                Enemy[] ens = enemys.ToArray();
-                Enemy enemy = ens.OrderByDescending(m => m.sortOrder).FirstOrDefault();
+                Enemy enemy = enemys.OrderByDescending(m => m.sortOrder).FirstOrDefault();
 
                 enemy.OnClick();
             }

@@ -27,13 +27,13 @@ public class PurchaseController : MonoBehaviour {
 		SoomlaStore.Initialize( new ItemData());
 		
 		// イベント登録
-		StoreEvents.OnSoomlaStoreInitialized +=new StoreEvents.Action(OnSoomlaStoreInitialized);
-		StoreEvents.OnMarketPurchase += new System.Action<PurchasableVirtualItem, string, Dictionary<string, string>>(OnMarketPurchase);
-		StoreEvents.OnMarketPurchaseStarted += new System.Action<PurchasableVirtualItem>(OnMarketPuchaseStarted);
-		StoreEvents.OnMarketPurchaseCancelled += new System.Action<PurchasableVirtualItem>(OnMarketPurchaseCancelled);
-		StoreEvents.OnMarketItemsRefreshFinished += new System.Action<List<MarketItem>>(OnMarketItemsRefreshFinished);
-		StoreEvents.OnUnexpectedErrorInStore +=  new System.Action<string>(OnUnexpectedErrorInStore);
-		StoreEvents.OnRestoreTransactionsFinished += new System.Action<bool>(OnRestoreTransactionsFinished);
+		StoreEvents.OnSoomlaStoreInitialized += OnSoomlaStoreInitialized;
+		StoreEvents.OnMarketPurchase += OnMarketPurchase;
+		StoreEvents.OnMarketPurchaseStarted += OnMarketPuchaseStarted;
+		StoreEvents.OnMarketPurchaseCancelled += OnMarketPurchaseCancelled;
+		StoreEvents.OnMarketItemsRefreshFinished += OnMarketItemsRefreshFinished;
+		StoreEvents.OnUnexpectedErrorInStore += OnUnexpectedErrorInStore;
+		StoreEvents.OnRestoreTransactionsFinished += OnRestoreTransactionsFinished;
 
 		actionId = 0;
 	}
@@ -114,7 +114,7 @@ public class PurchaseController : MonoBehaviour {
 	/// <summary>
 	/// 決済正常終了後コールバック
 	/// </summary>
-	/// <param name="pvi">PurchaseVillutualItemai.</param>
+	/// <param name="pvi">Purchasable virtual item.</param>
 	/// <param name="purchaseToken">Purchase token.</param>
 	/// <param name="payload">Payload.</param>
 	public void OnMarketPurchase(PurchasableVirtualItem pvi, string purchaseToken , Dictionary<string,string> payload){
@@ -182,7 +182,7 @@ public class PurchaseController : MonoBehaviour {
 	/// <summary>
 	/// 決済開始
 	/// </summary>
-	/// <param name="pvi">PurchaseVillutualItemai.</param>
+	/// <param name="pvi">Purchasable virtual item.</param>
 	public void OnMarketPuchaseStarted(PurchasableVirtualItem pvi){
 		Debug.Log ("******** OnMarketPuchaseStarted ********");
 		Debug.Log ("onRestoreTransactionsStarted pvi"+pvi.ToString());
@@ -193,7 +193,7 @@ public class PurchaseController : MonoBehaviour {
 	// 決済失敗時
 	// 
 	// </summary>
-	// <param name="pvi">PurchaseVillutualItemai.</param>
+	// <param name="pvi">Purchasable virtual item.</param>
 	public void OnMarketPurchaseCancelled(PurchasableVirtualItem pvi){
 		actionId = 0;
 		Debug.Log ("OnMarketPurchaseCancelled pvi"+pvi.ToString());

@@ -165,7 +165,7 @@ public class TutorialController : MonoBehaviour {
 			UserData.Save();
 			//チュートリアルウインドウを表示させる
 			tutoWinObj = UGUITools.LoadAndAddChild(Main.instance.uiroot , "TutoWindow");
-			((UnityEngine.Object)tutoWinObj).name = "TutoWindow";
+			tutoWinObj.name = "TutoWindow";
 			tutoWinObj.GetComponent<TutorialWindow>().SetText(TextData.MasterByID(2030).text);	//2030:テキストマスタに定義されたID
 			tutoWinObj.transform.localPosition = new Vector3(0,355,0);
 		}
@@ -195,7 +195,7 @@ public class TutorialController : MonoBehaviour {
 			userData.data.tutoProgress = TutoData.TutoStage.WAIT_GACHA_TOUCH;
 				
 			tutoWinObj = UGUITools.LoadAndAddChild(Main.instance.uiroot , "TutoWindow");
-				((UnityEngine.Object)tutoWinObj).name = "TutoWindow";
+				tutoWinObj.name = "TutoWindow";
 				tutoWinObj.GetComponent<TutorialWindow>().SetText(TextData.MasterByID(2060).text);	//2060:テキストマスタに定義されたID
 				tutoWinObj.transform.localPosition = new Vector3(0,355,0);
 			}
