@@ -1,4 +1,4 @@
-// Jobs 1-6 of JOBS.md: launch, stage start, story, tapping guys, the crowd and the tutorial, played as a player would.
+// Launch, stage start, story, tapping guys, the crowd and the tutorial, played as a player would.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Job 24: the helpers return what their headers say for a caller's input.
+// The helpers return what their headers say for a caller's input.
 using System;
 using System.Collections;
 using System.Collections.Generic;

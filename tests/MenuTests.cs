@@ -1,4 +1,4 @@
-// Jobs 7-16, 18 and 23 of JOBS.md: items, shop, video reward, ads, dictionary, comeback, share, review, settings,
+// Items, shop, video reward, ads, dictionary, comeback, share, review, settings,
 // debug, title and diary, PR banner, played as a player would.
 using System;
 using System.Collections.Generic;

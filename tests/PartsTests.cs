@@ -1,4 +1,4 @@
-// Jobs 17, 19-22: notifications, store example, scroll lists, display and timed/click/fade components.
+// Notifications, store example, scroll lists, display and timed/click/fade components.
 using System;
 using System.Linq;
 using System.Reflection;
